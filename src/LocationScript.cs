@@ -1,0 +1,17 @@
+using System;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// Stores the chosen location, then loads GAME3D on top of the current scene.
+/// </summary>
+public class LocationScript : MonoBehaviour {
+
+    public Int32 LocationNum;
+
+    void Start()
+    {
+        PlayerPrefs.SetInt("LocationNum", LocationNum);
+        SceneManager.LoadScene("GAME3D", LoadSceneMode.Additive);
+    }
+}
