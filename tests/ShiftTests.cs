@@ -38,9 +38,7 @@ public class ShiftTests
 	[Fact]
 	public void ASeenTutorialStaysHiddenAndRoutesKeepTheirCount ()
 	{
-		new Host ();
-		PlayerPrefs.SetInt ("IsNeedTutorial", 0);
-		new Host (keepPrefs: true).Do ("load Location");
+		Play.Shift ();
 		Assert.False (TutorialHelpScript.Instance.tutorialContainer.activeSelf);
 		Assert.Equal (3, WaypointRoute.Instance.itemPerRoute);
 	}
