@@ -116,6 +116,10 @@ public class Game3d : MonoBehaviour {
 	void Update () {
 		if (!isStarted)
 			return;
+		timeInSeconds -= Time.deltaTime;
+		UpdateTime ();
+		if (timeInSeconds <= 0)
+			GameOver ();
 		// Pump icons refresh every timeUpdateHosesInfo seconds, not every frame; the timer starts
 		// at zero, so the first started frame refreshes at once.
 		curTimerUpdateHoseInfo -= Time.deltaTime;

@@ -4,11 +4,11 @@ using Xunit;
 
 static class Play
 {
-	/// <summary>A shift with the tutorial already seen; without bots every workplace is free.</summary>
-	public static Host Shift (bool bots = true)
+	/// <summary>A shift, by default with the tutorial already seen; without bots every workplace is free.</summary>
+	public static Host Shift (bool bots = true, bool tutorial = false)
 	{
 		var host = new Host ();
-		PlayerPrefs.SetInt ("IsNeedTutorial", 0);
+		PlayerPrefs.SetInt ("IsNeedTutorial", tutorial ? 1 : 0);
 		if (!bots)
 			foreach (WorkPlace w in NetworkOfGasStation.Instance.currentGasStation.workplaces)
 				w.slotType = TypeOfWorkPlace.Free;
