@@ -8,6 +8,7 @@ static class Play
 	public static Host Shift (bool bots = true, bool tutorial = false)
 	{
 		var host = new Host ();
+		UnityEngine.Random.InitState (1);
 		PlayerPrefs.SetInt ("IsNeedTutorial", tutorial ? 1 : 0);
 		if (!bots)
 			foreach (WorkPlace w in NetworkOfGasStation.Instance.currentGasStation.workplaces)
