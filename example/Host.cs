@@ -115,6 +115,9 @@ public class Host
 		s.AppendFormat (CultureInfo.InvariantCulture, "== screen at {0:F1} s, time scale {1} ==\n", Time.time, Time.timeScale);
 		var buttons = Shown<Behaviour> ().Where (b => b.GetType ().GetMethod ("OnClick", AnyMethod) != null || b.GetType ().GetMethod ("OnPress", AnyMethod) != null);
 		s.Append ("Buttons: " + string.Join (", ", buttons.Select (b => b.name).Distinct ()) + "\n");
+		LockItem[] locked = Shown<LockItem> ().Where (i => !i.available).ToArray ();
+		if (locked.Length > 0)
+			s.Append ("Locked: " + string.Join (", ", locked.Select (i => i.name)) + "\n");
 		foreach (UILabel l in Shown<UILabel> ())
 			s.Append ("  " + l.name + ": " + l.text + "\n");
 		foreach (UnityEngine.UI.Text t in Shown<UnityEngine.UI.Text> ())

@@ -126,7 +126,7 @@ public static class Scenes
 		RewardedVideoController rvc = shop.AddComponent<RewardedVideoController> ();
 		rvc.autogenerateShopPrices = true;
 		rvc.useCustomCurrency = true;
-		rvc.currency = 1000;
+		rvc.currency = 2000;
 		rvc.currencyLabel = Label ("CurrencyLabel", shop);
 		rvc.multiplierLabel = Label ("MultiplierLabel", Make ("MultiplierPanel", shop, active: false));
 		rvc.simpleLockUI = Make ("SimpleLockUI", shop, active: false);

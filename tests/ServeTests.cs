@@ -79,7 +79,7 @@ public class ServeTests
 		Assert.Equal (StateHoseFuel.Filling, pump.state);
 		Assert.Equal (1, game.ordersGrid.childCount);
 		Assert.Equal ((int)first.cost + "", game.scoreLabel.text);
-		Assert.Equal (1000 + (int)first.cost, RewardedVideoController.Instance.currency);
+		Assert.Equal (2000 + (int)first.cost, RewardedVideoController.Instance.currency);
 		Assert.Equal ((int)first.cost, PlayerPrefs.GetInt ("BestScore"));
 		host.Do ("tap OrderInKassa(Clone)");
 		Assert.False (game.kassaUI.activeSelf || game.BtnKassaBtnUI.activeSelf);
