@@ -15,9 +15,11 @@ public static class Scenes
 {
 	static MakeBrand brand;
 	static SoundPlayer sounds;
+	static Object[] clips;
 
 	public static void Register ()
 	{
+		clips = Resources.LoadAll ("Sounds");
 		Engine.RegisterScene ("Menu", Menu);
 		Engine.RegisterScene ("Location", () => Make ("Location").AddComponent<LocationScript> ().LocationNum = 0);
 		Engine.RegisterScene ("GAME3D", Game3D);
@@ -63,7 +65,7 @@ public static class Scenes
 
 	static Sprite Blank (string name) => new Sprite { name = name, texture = new Texture2D (4, 4) { name = name } };
 
-	static AudioClip Clip (string name) => (AudioClip)Resources.LoadAll ("Sounds").First (c => c.name == name);
+	static AudioClip Clip (string name) => (AudioClip)clips.First (c => c.name == name);
 
 	static T Tween<T> (GameObject g, Vector3 from, Vector3 to) where T : UITweener
 	{
