@@ -87,12 +87,10 @@ namespace UnityEngine
 		public Transform transform => go.transform;
 		public override string name { get => go.name; set => go.name = value; }
 		public string tag { get => go.tag; set => go.tag = value; }
-		public Component GetComponent (Type type) => go.GetComponent (type);
 		public T GetComponent<T> () => go.GetComponent<T> ();
 		public T GetComponentInParent<T> () => go.GetComponentInParent<T> ();
 		public T GetComponentInChildren<T> (bool includeInactive = false) => go.GetComponentInChildren<T> (includeInactive);
 		public bool CompareTag (string t) => go.CompareTag (t);
-		public void SendMessage (string methodName, object value = null) => go.SendMessage (methodName, value);
 	}
 
 	public class Behaviour : Component
