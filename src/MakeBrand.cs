@@ -14,10 +14,11 @@ public class MakeBrand : MonoBehaviour {
 	public BrandColor[] brandColorItems;
 	public BrandIcon[] brandIconItems;
 
-	public bool isBranded;
 	public Color selectedBrandColor;
 	public Sprite selectedBrandIcon;
 	bool isColorSelected;
+
+	public bool isBranded => isColorSelected && selectedBrandIcon != null;
 
 	void Awake () {
 		Instance = this;
@@ -28,13 +29,11 @@ public class MakeBrand : MonoBehaviour {
 		isColorSelected = true;
 		foreach (BrandColor item in brandColorItems)
 			item.ToggleBrandColorSelection (item.indexOfBrandColor == index);
-		isBranded = selectedBrandIcon != null;
 	}
 
 	public void SelectCurrentBrandIcon (int index) {
 		selectedBrandIcon = brandIcons [index];
 		foreach (BrandIcon item in brandIconItems)
 			item.ToggleBrandIconSelection (item.indexOfBrandIcon == index);
-		isBranded = isColorSelected;
 	}
 }
