@@ -1,12 +1,14 @@
 // The engine host's part (what the Unity editor and player do for the game): registers the scenes,
 // loads the Menu and runs typed commands, printing the screen after each.
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text;
 using UnityEngine;
+using UnityStandardAssets.Vehicles.Car;
 using Object = UnityEngine.Object;
 
 /// <summary>
@@ -75,8 +77,9 @@ public class Host
 			Wait (seconds);
 		} else if (cmd == "load" && w.Length == 2) {
 			UnityEngine.SceneManagement.SceneManager.LoadScene (w[1]);
-			// Two frames: the new scene's Starts, and what they load in turn.
-			Wait (2 / 60f);
+			// Three frames: the new scene's Starts, what they load in turn, and the first frame of
+			// the game that opened in them.
+			Wait (3 / 60f);
 		} else if (cmd == "quit") {
 			foreach (GameObject g in Object.FindObjectsOfType (typeof (MonoBehaviour)).Select (c => ((Component)c).gameObject).Distinct ().ToArray ())
 				g.SendMessage ("OnApplicationQuit");
@@ -122,6 +125,14 @@ public class Host
 			s.Append ("  " + l.name + ": " + l.text + "\n");
 		foreach (UnityEngine.UI.Text t in Shown<UnityEngine.UI.Text> ())
 			s.Append ("  " + t.name + ": " + t.text + " in " + t.color + "\n");
+		Select3d select = Select3d.Instance;
+		if (select && select.selectContainer.activeInHierarchy)
+			s.Append ("Selected: " + select.selectItems[select.itemIndex].name + "\n");
+		Line (s, "Brand: ", Shown<BrandColor> ().Where (b => b.backlight.activeSelf).Cast<Component> ()
+			.Concat (Shown<BrandIcon> ().Where (b => b.backlight.activeSelf)).Select (b => b.name));
+		if (PlayerPrefs.HasKey ("BestScore"))
+			s.Append ("Best score: " + PlayerPrefs.GetInt ("BestScore") + "\n");
+		Line (s, "Sounds: ", Shown<AudioSource> ().Where (a => a.isPlaying).Select (a => (a.clip ?? a.oneShotClip).name + (a.mute ? " (muted)" : "")));
 		Game3d game = Game3d.Instance;
 		if (!game)
 			return s.ToString ();
@@ -133,8 +144,25 @@ public class Host
 		}
 		foreach (Bot_FillingWorker b in Shown<Bot_FillingWorker> ())
 			s.Append ("  " + b.name + " (level " + b.botLevel + (b.isBotActive ? "" : ", off") + ") at " + Place (b.transform.position) + "\n");
+		Line (s, "Bot icons: ", game.botInfoSpritesUI.Where (b => b.gameObject.activeInHierarchy && b.sprite2D).Select (b => b.name + " " + b.sprite2D.name));
+		foreach (CarAIControl car in Shown<CarAIControl> ()) {
+			bool frozen = (car.GetComponent<Rigidbody> ().constraints & RigidbodyConstraints.FreezePosition) != 0;
+			// A car made in this frame has no colour until its Start.
+			Material paint = car.GetComponentInChildren<CarFuelController> ().coloredParts[0].sharedMaterial;
+			s.Append ("  " + car.name + ": " + (paint ? paint.name + ", " : "") + (frozen ? "frozen" : car.canDrive ? "drives" : "stands")
+				+ " at " + Place (car.transform.position) + "\n");
+		}
+		Line (s, "Parked: ", Shown<CarParking> ().Where (p => p.car).Select (p => p.car.name));
 		s.Append ("  Player at " + Place (game.player.transform.position) + "\n");
 		return s.ToString ();
+	}
+
+	/// <summary>One line of the given names after its heading, or none when there are none.</summary>
+	static void Line (StringBuilder s, string heading, IEnumerable<string> names)
+	{
+		string joined = string.Join (", ", names);
+		if (joined != "")
+			s.Append (heading + joined + "\n");
 	}
 
 	static string Place (Vector3 p)

@@ -284,6 +284,7 @@ public static class Scenes
 		game.startLeftTime = 300;
 		game.scoreLabel = Label ("ScoreLabel", gameC);
 		game.timerLabel = Label ("TimerLabel", gameC);
+		Button ("BtnSelect", gameC, select, "ShowSelect");
 		game.BtnOpenWindowTakeOrderUI = Button ("BtnTakeOrder", gameC, filling, "BtnOpenWindowTakeOrder", active: false);
 		game.BtnHoseInUI = Button ("BtnHoseIn", gameC, filling, "BtnHoseIn", active: false);
 		game.BtnHoseOutUI = Button ("BtnHoseOut", gameC, filling, "BtnHoseOut", active: false);
@@ -310,7 +311,7 @@ public static class Scenes
 		game.orderInKassaPrefab = Wire (entry, order, "BtnClick");
 		game.infoSprites = Enum.GetNames (typeof (StateHoseFuel)).Select (Blank).ToArray ();
 		game.timeUpdateHosesInfo = 0.5f;
-		game.hoseInfoSpritesUI = Enumerable.Range (1, 4).Select (i => Make ("HoseInfo" + i, gameC).AddComponent<UI2DSprite> ()).ToArray ();
+		game.hoseInfoSpritesUI = Enumerable.Range (1, 4).Select (i => Wire (Make ("HoseInfo" + i, gameC), game, "BtnGiveGas", (i - 1).ToString ()).AddComponent<UI2DSprite> ()).ToArray ();
 		game.botInfoSprites = new[] { Blank ("BotHired"), Blank ("BotOff") };
 		game.botInfoSpritesUI = Enumerable.Range (0, 4).Select (i => {
 			GameObject info = Make ("BotInfo" + (i + 1), gameC);

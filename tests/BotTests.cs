@@ -77,12 +77,12 @@ public class BotTests
 		var log = new StringWriter ();
 		TextWriter console = Console.Out;
 		Console.SetOut (log);
-		game.BtnGiveGas (1);
+		host.Do ("tap HoseInfo2");
 		Console.SetOut (console);
 		Assert.StartsWith ("Error:", log.ToString ());
 		Assert.Equal (StateHoseFuel.WaitStartPourGas, playerPump.state);
 		int before = game.currentScore;
-		game.BtnGiveGas (0);
+		host.Do ("tap HoseInfo1");
 		Assert.Equal (StateHoseFuel.Filling, pump.state);
 		Assert.Equal (before + (int)pump.currentOrder.cost, game.currentScore);
 	}

@@ -36,8 +36,7 @@ public class ControlTests
 		Transform player = Game3d.Instance.player.transform;
 		Vector3 from = player.position;
 		GameObject forward = GameObject.Find ("TouchForward"), back = GameObject.Find ("TouchBack");
-		// A press steps the axis by the last frame's time, which is 0 in the frame the game opens.
-		host.Do ("wait 0.1");
+		// A press steps the axis by the last frame's time; load returns after the game's first frame.
 		forward.SendMessage ("OnPress", true);
 		Assert.Equal (0.05f, CrossPlatformInputManager.GetAxis ("Vertical"), 4);
 		host.Do ("wait 1");
@@ -62,7 +61,7 @@ public class ControlTests
 	public void TheSelectScreenCyclesItsItemsAndTheScreensSwitch ()
 	{
 		Select3d select = Select3d.Instance;
-		select.ShowSelect ();
+		host.Do ("tap BtnSelect");
 		Assert.True (select.selectContainer.activeSelf && !select.gameContainer.activeSelf && !select.controlContainer.activeSelf);
 		host.Do ("tap BtnNextItem");
 		Assert.Equal (0, select.itemIndex);

@@ -107,10 +107,14 @@ namespace UnityEngine
 			playing = false;
 			oneShotEnd = -1;
 		}
+		/// <summary>The stand-in's own, for the host's screen: the clip of the latest PlayOneShot.</summary>
+		public AudioClip oneShotClip { get; private set; }
 		public void PlayOneShot (AudioClip c)
 		{
-			if (c != null)
-				oneShotEnd = Math.Max (oneShotEnd, Time.time + c.length);
+			if (c == null)
+				return;
+			oneShotClip = c;
+			oneShotEnd = Math.Max (oneShotEnd, Time.time + c.length);
 		}
 	}
 
