@@ -12,17 +12,18 @@ public class ControlTests
 	{
 		Input.gyro.enabled = false;
 		Assert.True (gyro.gyroLabel.activeSelf);
-		Select3d.Instance.ShowSelectControls ();
+		host.Do ("tap BtnSelect");
+		host.Do ("tap BtnControls");
 		Assert.Equal ("BtnGyro can't be touched.", host.Do ("tap BtnGyro"));
 		Assert.True (gyro.joystick2.activeSelf && !gyro.gyroScript.enabled);
 		gyro.SelectGyro ();
 		Assert.True (Input.gyro.enabled);
-		Select3d.Instance.LoadGame ();
+		host.Do ("tap BtnPlay");
 		Assert.True (gyro.gyroScript.enabled && !gyro.joystick2.activeSelf);
 		host.Do ("quit");
 		Assert.False (Input.gyro.enabled);
-		gyro.SelectTouch ();
-		Select3d.Instance.LoadGame ();
+		foreach (string command in new[] { "tap BtnSelect", "tap BtnControls", "tap BtnTouch", "tap BtnPlay" })
+			host.Do (command);
 		Assert.True (gyro.joystick2.activeSelf);
 		Input.gyro.enabled = true;
 		host.Do ("quit");
