@@ -38,9 +38,9 @@ public class Select3d : MonoBehaviour
         GyroChecker.Instance.SelectTouch();
         GyroChecker.Instance.SetGyroChecker();
 
-        // SwitchLeft and SwitchRight then start from selectItems[6], so they need at least seven
-        // items. LoadGame replaces the select screen in the same Start.
-        itemIndex = 6;
+        // SwitchLeft and SwitchRight then start from item 0, the one Awake shows. LoadGame replaces
+        // the select screen in the same Start.
+        itemIndex = 0;
 
         LoadGame();   
     }

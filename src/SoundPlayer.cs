@@ -148,9 +148,12 @@ public class SoundPlayer : MonoBehaviour
                     }
                     else
                     {
-                        // Each postfix gets its own object. SortedList.Add throws if that postfix
-                        // is already playing.
-                        CreateLoopObject(clip, postfix);
+                        // Each postfix gets its own object. Like the shared loop, a postfix that
+                        // is already playing is ignored until StopLoopSound.
+                        if (!loopObjectsList.ContainsKey(postfix))
+                        {
+                            CreateLoopObject(clip, postfix);
+                        }
                     }
                 }
                 else

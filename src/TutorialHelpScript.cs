@@ -34,7 +34,7 @@ public class TutorialHelpScript : MonoBehaviour
         }
         else
         {
-            isTutorialActive = true;
+            isTutorialActive = false;
             tutorialContainer.SetActive(false);
             // A disabled component turns NextFrame into a no-op.
             this.enabled = false;
@@ -78,5 +78,6 @@ public class TutorialHelpScript : MonoBehaviour
         // The container is destroyed after 10 s, leaving time for the close tween.
         Destroy(tutorialContainer, 10);
         this.enabled = false;
+        isTutorialActive = false;
     }
 }

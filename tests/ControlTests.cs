@@ -64,13 +64,14 @@ public class ControlTests
 		Select3d select = Select3d.Instance;
 		host.Do ("tap BtnSelect");
 		Assert.True (select.selectContainer.activeSelf && !select.gameContainer.activeSelf && !select.controlContainer.activeSelf);
-		host.Do ("tap BtnNextItem");
-		Assert.Equal (0, select.itemIndex);
+		// The item shown at first is the one the buttons step from: one item is shown at a time.
 		host.Do ("tap BtnPrevItem");
 		Assert.Equal (6, select.itemIndex);
-		Assert.True (select.selectItems[6].activeSelf && !select.selectItems[0].activeSelf);
-		host.Do ("tap BtnPrevItem");
-		Assert.True (select.selectItems[5].activeSelf && !select.selectItems[6].activeSelf);
+		Assert.Equal (select.selectItems[6], Assert.Single (select.selectItems, i => i.activeSelf));
+		host.Do ("tap BtnNextItem");
+		Assert.Equal (0, select.itemIndex);
+		host.Do ("tap BtnNextItem");
+		Assert.Equal (select.selectItems[1], Assert.Single (select.selectItems, i => i.activeSelf));
 		host.Do ("tap BtnControls");
 		Assert.True (select.controlContainer.activeSelf && !select.selectContainer.activeSelf && !select.gameContainer.activeSelf);
 		select.ShowGame ();

@@ -168,7 +168,7 @@ public class TutorialTests
 		Step ("tap OrderInKassa(Clone)", 5);
 		Assert.Equal (1, WaypointRoute.Instance.itemPerRoute);
 		Play.Until (() => tutorial.currentTextNum == 6, 3);
-		Assert.False (tutorial.enabled);
+		Assert.False (tutorial.enabled || tutorial.isTutorialActive);
 		Assert.Equal (3, WaypointRoute.Instance.itemPerRoute);
 	}
 }

@@ -40,6 +40,7 @@ public class ShiftTests
 	{
 		Play.Shift ();
 		Assert.False (TutorialHelpScript.Instance.tutorialContainer.activeSelf);
+		Assert.False (TutorialHelpScript.Instance.isTutorialActive);
 		Assert.Equal (3, WaypointRoute.Instance.itemPerRoute);
 	}
 

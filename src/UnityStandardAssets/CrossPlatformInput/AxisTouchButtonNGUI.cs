@@ -91,8 +91,8 @@ namespace UnityStandardAssets.CrossPlatformInput
 
         void Stop()
         {
-            // Steps toward zero at responseSpeed.
-            m_Axis.Update(Mathf.MoveTowards(m_Axis.GetValue, 0, responseSpeed * Time.deltaTime));
+            // Steps toward zero at returnToCentreSpeed.
+            m_Axis.Update(Mathf.MoveTowards(m_Axis.GetValue, 0, returnToCentreSpeed * Time.deltaTime));
         }
     }
 }
