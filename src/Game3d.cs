@@ -85,8 +85,7 @@ public class Game3d : MonoBehaviour {
 
 	void Awake () {
 		Instance = this;
-		// A timeout of -1 keeps the screen from dimming.
-		Screen.sleepTimeout =  (int)-1 ;
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 		// The game stays paused until Open has set up bots and controls.
 		Time.timeScale = 0;
 	}

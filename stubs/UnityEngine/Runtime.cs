@@ -1,7 +1,7 @@
 // Stand-in for Unity's runtime services and built-in components (not Unity's code): Time, Screen,
-// SystemInfo (no gyroscope here), Input, Debug, PlayerPrefs (in memory), Resources (.wav clips beside
-// the program), audio that plays nothing audible, materials, sprites, sphere colliders, rigidbody
-// constraints and the Animator's bools.
+// SleepTimeout, SystemInfo (no gyroscope here), Input, Debug, PlayerPrefs (in memory), Resources
+// (.wav clips beside the program), audio that plays nothing audible, materials, sprites, sphere
+// colliders, rigidbody constraints and the Animator's bools.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -21,6 +21,11 @@ namespace UnityEngine
 	public static class Screen
 	{
 		public static int sleepTimeout;
+	}
+
+	public static class SleepTimeout
+	{
+		public const int NeverSleep = -1;
 	}
 
 	public static class SystemInfo
