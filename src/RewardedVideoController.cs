@@ -548,12 +548,12 @@ public class RewardedVideoController : MonoBehaviour {
 			multiplier = itemsRewardMultiplier [itemIndex];
 		}
 
-		currency += (int)((float)value * multiplier);
+		currency += (int)(value * multiplier);
 		SaveCurrency ();
 		UpdateCurrencyUI ();
 
 		if(itemIndex != -1) {
-			return (int)((float)value * multiplier);
+			return (int)(value * multiplier);
 		} else {
 			return value;
 		}
