@@ -401,7 +401,7 @@ public class HoseFuel : MonoBehaviour
             if (bot != null)
             {
                 // начислить деньги
-                Game3d.Instance.AddScore((Int32)(currentOrder.cost * bot.moneyMultiplier));
+                Game3d.Instance.AddScore((int)(currentOrder.cost * bot.moneyMultiplier));
             }
         }
     }

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -7,7 +6,7 @@ using UnityEngine.SceneManagement;
 /// </summary>
 public class LocationScript : MonoBehaviour {
 
-    public Int32 LocationNum;
+    public int LocationNum;
 
     void Start()
     {

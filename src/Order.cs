@@ -1,12 +1,10 @@
-using System;
-
 /// <summary>
 /// Data for one order. GenerateOrder rounds liters and cost to hundredths.
 /// </summary>
 public class Order
 {
-    public String orderNum;
+    public string orderNum;
     public float liters;
-    public String gasName;
+    public string gasName;
     public float cost;
 }

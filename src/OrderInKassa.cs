@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 public class OrderInKassa : MonoBehaviour
@@ -40,6 +39,6 @@ public class OrderInKassa : MonoBehaviour
         Game3d.Instance.CheckIsLastOrderInKassa();
         // Still readable, because Destroy takes effect at the end of the frame. The cast truncates
         // the cost to whole units.
-        Game3d.Instance.AddScore((Int32)order.cost);
+        Game3d.Instance.AddScore((int)order.cost);
     }
 }

@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -14,9 +13,9 @@ public class TutorialHelpScript : MonoBehaviour
     public string[] texts;
     
     public UILabel label;
-    public Int32 currentTextNum;
-    public Int32 _tempCountPerRoute;
-    public Boolean isTutorialActive;
+    public int currentTextNum;
+    public int _tempCountPerRoute;
+    public bool isTutorialActive;
 
     void Awake()
     {
