@@ -148,7 +148,7 @@ public class Bot_FillingWorker : MonoBehaviour
         JustStanding();
     }
 
-    public void BtnTakeFood_Bot()
+    public void BtnGiveGas_Bot()
     {
         hoseFuelForThisBot.StartPoutGas();
         JustStanding();

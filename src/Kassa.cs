@@ -32,7 +32,7 @@ public class Kassa : MonoBehaviour
             Bot_FillingWorker _bot = col.GetComponent<Bot_FillingWorker>();
             if(_bot.hoseFuelForThisBot.state == StateHoseFuel.WaitStartPourGas)
             {
-                _bot.BtnTakeFood_Bot();
+                _bot.BtnGiveGas_Bot();
             }
         }
     }
